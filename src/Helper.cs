@@ -17,9 +17,9 @@ namespace PriveLor
         public string BaseURL()
         {
          #if DEBUG
-            return "https://faq.example/category/faq-mobile/";
+            return Environment.GetEnvironmentVariable("PRIVELOR_BASE_URL") ?? "https://faq.example/category/faq-mobile/";
          #else
-            return "https://faq.example/category/faq-mobile/";
+            return Environment.GetEnvironmentVariable("PRIVELOR_BASE_URL") ?? "https://faq.example/category/faq-mobile/";
          #endif
         }
         public string NoInternetMessage()
