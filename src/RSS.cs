@@ -40,7 +40,7 @@ namespace PriveLor
                 if (response.IsSuccessStatusCode)
                 {
                     var jsonResponse = await response.Content.ReadAsStringAsync();
-                    XNamespace content = "URI";
+                    XNamespace content = "http://purl.org/rss/1.0/modules/content/";
                     // Casting a missing element to string gives null, so absent fields stay null.
                     var items = from i in XDocument.Parse(jsonResponse).Descendants("item")
                                 select new

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using Xamarin.Forms;
 using Xunit;
 
@@ -65,6 +66,69 @@ namespace PriveLor.Tests
             phone.Run(press);
 
             Assert.StartsWith("browser: https://boating-school.example/" + Environment.NewLine, screen.ToString());
+        }
+
+        [Fact]
+        public void TermsListsThePostsSortedByTitleAndKeepsThemCached()
+        {
+            var phone = Start(Device.Android, "Stern\tThe back of a vessel.\t2024-01-02", "Bow\tThe front of a vessel.", "Knot\tA <fast> & nautical mile.\t2024-01-03");
+            var terms = (MainPage)((TabbedPage)phone.App.MainPage).Children[0];
+
+            Assert.Equal(new[] { "Bow", "Knot", "Stern" }, App.RSSEnum.Select(r => r.title));
+            Assert.Equal(new[] { 1, 2, 3 }, App.RSSEnum.Select(r => r.id));
+            var knot = App.RSSEnum[1];
+            Assert.Equal("A <fast> & nautical mile.", knot.description);
+            Assert.Equal("<p>A <fast> & nautical mile.</p>", knot.content_encoded);
+            Assert.Equal(new DateTime(2024, 1, 3, 0, 0, 0, DateTimeKind.Utc), knot.pubDate.ToUniversalTime());
+            Assert.Equal(DateTime.MinValue, App.RSSEnum[0].pubDate);
+            Assert.Equal("PriveLor's Nautical Terms", terms.FindByName<Label>("lblTitle").Text);
+            var logo = (StreamImageSource)terms.FindByName<Image>("imgLogo").Source;
+            using (var stream = logo.Stream(CancellationToken.None).Result)
+                Assert.True(stream.Length > 0);
+
+            var cached = App.RSSEnum;
+            File.WriteAllLines(feed, new[] { "Port\tThe left-hand side." });
+            phone.Run("tab 2");
+            phone.Run("tab 1");
+
+            Assert.Same(cached, App.RSSEnum);
+            Assert.Same(cached, terms.FindByName<ListView>("list").ItemsSource);
+        }
+
+        [Fact]
+        public void AnEmptyFeedShowsTheErrorAlertAndTheNextAppearanceLoadsAgain()
+        {
+            var phone = Start(Device.Android);
+
+            Assert.StartsWith("alert: Error: ", screen.ToString());
+            Assert.Empty(App.RSSEnum);
+
+            File.WriteAllLines(feed, new[] { "Bow\tThe front of a vessel." });
+            phone.Run("tab 2");
+            phone.Run("tab 1");
+
+            Assert.Equal("Bow", Assert.Single(App.RSSEnum).title);
+            Assert.Contains("1. Bow" + Environment.NewLine, screen.ToString());
+        }
+
+        [Fact]
+        public void TappingATermShowsItsDefinitionAndBackReturns()
+        {
+            var phone = Start(Device.Android, "Bow\tThe front of a vessel.", "Stern\tThe back of a vessel.");
+            var tabs = (TabbedPage)phone.App.MainPage;
+
+            phone.Run("tap 2");
+
+            var details = Assert.IsType<Details>(Assert.Single(tabs.Navigation.ModalStack));
+            Assert.Equal("Stern", details.Title);
+            var labels = details.Descendants().OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains("Stern", labels);
+            Assert.Contains("The back of a vessel.", labels);
+            Assert.Null(tabs.Children[0].FindByName<ListView>("list").SelectedItem);
+
+            phone.Run("press Back");
+
+            Assert.Empty(tabs.Navigation.ModalStack);
         }
     }
 }
