@@ -89,7 +89,8 @@ namespace Phone
         void Show()
         {
             Thread.Sleep(100);
-            Page page = App.MainPage.Navigation.ModalStack.LastOrDefault() ?? ((TabbedPage)App.MainPage).CurrentPage;
+            var tabs = (TabbedPage)App.MainPage;
+            Page page = tabs.Navigation.ModalStack.LastOrDefault() ?? tabs.CurrentPage;
             if (page != shown)
             {
                 shown?.SendDisappearing();
@@ -98,7 +99,6 @@ namespace Phone
                 page.SendAppearing();
                 Thread.Sleep(100);
             }
-            var tabs = (TabbedPage)App.MainPage;
             if (page == tabs.CurrentPage)
                 output.WriteLine(string.Join(" | ", tabs.Children.Select(p => p == page ? $"[*{p.Title}*]" : p.Title)));
             Print(page);
