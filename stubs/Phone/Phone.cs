@@ -15,6 +15,7 @@ namespace Phone
     public class Phone : IPlatformServices
     {
         static readonly object AlertSubscriber = new object();
+        readonly MainLoop mainLoop = new MainLoop();
         readonly TextWriter output;
         Page shown;
 
@@ -37,6 +38,7 @@ namespace Phone
 
         public void Start()
         {
+            SynchronizationContext.SetSynchronizationContext(mainLoop);
             Device.PlatformServices = this;
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             Device.SetIdiom(TargetIdiom.Phone);
@@ -85,10 +87,11 @@ namespace Phone
             return true;
         }
 
-        // Sends Disappearing and Appearing when the page shown changes, then prints it.
+        // Once the app's async handlers end, sends Disappearing and Appearing when the page shown
+        // changes, waits for them too, then prints the page.
         void Show()
         {
-            Thread.Sleep(100);
+            mainLoop.WaitIdle();
             var tabs = (TabbedPage)App.MainPage;
             Page page = tabs.Navigation.ModalStack.LastOrDefault() ?? tabs.CurrentPage;
             if (page != shown)
@@ -97,7 +100,7 @@ namespace Phone
                 shown = page;
                 page.IsPlatformEnabled = true;
                 page.SendAppearing();
-                Thread.Sleep(100);
+                mainLoop.WaitIdle();
             }
             if (page == tabs.CurrentPage)
                 output.WriteLine(string.Join(" | ", tabs.Children.Select(p => p == page ? $"[*{p.Title}*]" : p.Title)));
@@ -157,6 +160,19 @@ namespace Phone
         public void QuitApplication() => throw new NotImplementedException();
 
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => throw new NotImplementedException();
+
+        // The phone's main thread as the app's async void handlers see it: it counts those running.
+        class MainLoop : SynchronizationContext
+        {
+            int running;
+
+            public override void OperationStarted() => Interlocked.Increment(ref running);
+
+            public override void OperationCompleted() => Interlocked.Decrement(ref running);
+
+            // A handler still waiting after two seconds, on a slow feed say, finishes in the background.
+            public void WaitIdle() => SpinWait.SpinUntil(() => Volatile.Read(ref running) == 0, TimeSpan.FromSeconds(2));
+        }
 
         // The app's own storage, in a folder under the temporary one.
         class Store : IIsolatedStorageFile
