@@ -28,10 +28,18 @@ namespace PriveLor
         private async void LoadData()
         {
             // App.RSSEnum is the app-wide cache and is fetched only while it is empty. A failed
-            // load leaves it empty, so the next appearance retries.
+            // load, an unreachable feed or one it cannot read among them, leaves it empty, so the
+            // next appearance retries.
             if (App.RSSEnum.Count == 0)
             {
-                rssFeed = await new RSS().GetRSSFeed();
+                try
+                {
+                    rssFeed = await new RSS().GetRSSFeed();
+                }
+                catch (Exception)
+                {
+                    rssFeed = null;
+                }
 
                 if (rssFeed == null || rssFeed.Count == 0)
                 {

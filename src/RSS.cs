@@ -35,7 +35,7 @@ namespace PriveLor
 
                 var URL = new Uri(string.Format(baseURL + "/feed", string.Empty));
 
-                HttpResponseMessage response = client.GetAsync(URL).Result;
+                HttpResponseMessage response = await client.GetAsync(URL);
                 // Any non-success status leaves the list empty rather than throwing.
                 if (response.IsSuccessStatusCode)
                 {

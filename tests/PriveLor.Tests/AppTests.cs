@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xunit;
 
@@ -109,6 +110,22 @@ namespace PriveLor.Tests
 
             Assert.Equal("Bow", Assert.Single(App.RSSEnum).title);
             Assert.Contains("1. Bow" + Environment.NewLine, screen.ToString());
+        }
+
+        [Fact]
+        public void AFeedThatDoesNotAnswerLeavesThePhoneFreeAndItsFailureShowsTheErrorAlert()
+        {
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            Environment.SetEnvironmentVariable("PRIVELOR_BASE_URL", $"http://127.0.0.1:{((IPEndPoint)silent.LocalEndpoint).Port}/category/faq-mobile/");
+            var start = Task.Run(() => Start(Device.Android));
+            bool free = start.Wait(TimeSpan.FromSeconds(10));
+            silent.Stop();
+
+            Assert.True(free);
+            start.Result.Run("look");
+            Assert.Contains("alert: Error: ", screen.ToString());
+            Assert.Empty(App.RSSEnum);
         }
 
         [Fact]
