@@ -9,10 +9,9 @@ namespace PriveLor
     {
         public ImageSource LogoResource()
         {
-            var thisAssembly = IntrospectionExtensions.GetTypeInfo(typeof(App)).Assembly;
+            var thisAssembly = typeof(App).GetTypeInfo().Assembly;
             string defaultImageSource = "PriveLor.Images.PriveLor.jpg";
-            var imgResource = ImageSource.FromResource(defaultImageSource, thisAssembly);
-            return imgResource;
+            return ImageSource.FromResource(defaultImageSource, thisAssembly);
         }
         public string BaseURL()
         {
@@ -52,9 +51,8 @@ namespace PriveLor
             httpClient.BaseAddress = new Uri(this.BaseURL());
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
-            httpClient.MaxResponseContentBufferSize = 2147483647;
-            System.TimeSpan time = new TimeSpan(0, 15, 0);
-            httpClient.Timeout = time;
+            httpClient.MaxResponseContentBufferSize = int.MaxValue;
+            httpClient.Timeout = new TimeSpan(0, 15, 0);
             return httpClient;
         }
 
