@@ -62,8 +62,7 @@ namespace PriveLor
         {
             if (list.SelectedItem == null)
                 return;
-            RSS r = new RSS();
-            r = (RSS)e.Item;
+            RSS r = (RSS)e.Item;
             Page page = new Details
             {
                 BindingContext = r
