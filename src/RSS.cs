@@ -39,10 +39,10 @@ namespace PriveLor
                 // Any non-success status leaves the list empty rather than throwing.
                 if (response.IsSuccessStatusCode)
                 {
-                    var jsonResponse = await response.Content.ReadAsStringAsync();
+                    var xmlResponse = await response.Content.ReadAsStringAsync();
                     XNamespace content = "http://purl.org/rss/1.0/modules/content/";
                     // Casting a missing element to string gives null, so absent fields stay null.
-                    var items = from i in XDocument.Parse(jsonResponse).Descendants("item")
+                    var items = from i in XDocument.Parse(xmlResponse).Descendants("item")
                                 select new
                                 {
                                     Title = (string)i.Element("title"),
