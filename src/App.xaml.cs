@@ -46,8 +46,7 @@ namespace PriveLor
 
             // The padding applies to the tab page as a whole: 40 units on top for iOS, none
             // elsewhere.
-            var pagePadding = new Thickness(0, topPadding, 0, 0);
-            MainPage.Padding = pagePadding;
+            MainPage.Padding = new Thickness(0, topPadding, 0, 0);
         }
 
         protected override void OnSleep()
